@@ -1,0 +1,18 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public static class Extensions
+{
+    /// <summary>
+    /// Changes only the alpha channel; a null image is ignored.
+    /// </summary>
+    public static void setTransparency(this Image p_image, float p_transparency)
+    {
+        if (p_image != null)
+        {
+            Color __alpha = p_image.color;
+            __alpha.a = p_transparency;
+            p_image.color = __alpha;
+        }
+    }
+}
