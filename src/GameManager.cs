@@ -91,7 +91,7 @@ public class GameManager : MonoBehaviour {
             
             // Integer division makes this fire once per block of kills: with 5 per ad it fires at
             // 5, 10 and 15 kills as adCount rises.
-            if (isInternetAvailable && killCnt / adManager.getAdPerKill() == adCount)
+            if (isInternetAvailable && killCnt / adManager.getAdPerKill() >= adCount)
             {
                 if (Application.platform == RuntimePlatform.Android)
                 {

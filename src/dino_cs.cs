@@ -247,6 +247,25 @@ public abstract class dino_cs : MonoBehaviour
         characterTargetRotation = Quaternion.LookRotation(tempDist, transform.up);
     }
 
+    /// <summary>
+    /// Called by each species after UpdateFrame: while not arrived, alive and playing, turns to
+    /// characterTargetRotation and walks toward destination at walkSpeed * scale per second; a
+    /// flying player keeps its height.
+    /// </summary>
+    protected void moveToDestination()
+    {
+        if (arrived || isDead || !gameManager.IsPlaying())
+            return;
+        Vector3 target = destination;
+        if (flying && !AI)
+        {
+            target.y = transform.position.y;
+        }
+        transform.rotation = characterTargetRotation;
+        transform.position = Vector3.MoveTowards(transform.position, target, walkSpeed * scale * Time.deltaTime);
+        arrived = Vector3.Distance(transform.position, target) < 0.01f;
+    }
+
     public void StopMove()
     {
         destination = this.transform.position;
