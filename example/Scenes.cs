@@ -9,17 +9,19 @@ using UnityEngine.UI;
 
 public static class Scenes
 {
+    static GameManager manager => UnityEngine.Object.FindObjectOfType<GameManager>();
+
     /// <summary>What each shown button's onClick calls.</summary>
     public static readonly Dictionary<string, Action> buttons = new Dictionary<string, Action>
     {
         ["btnPlay"] = () => GameObject.Find("Canvas").GetComponent<Main>().OnClick(),
-        ["Pause"] = () => UnityEngine.Object.FindObjectOfType<GameManager>().PauseGame(),
-        ["play"] = () => UnityEngine.Object.FindObjectOfType<GameManager>().PauseGame(),
-        ["btnRex"] = () => UnityEngine.Object.FindObjectOfType<GameManager>().switchPlayer("Dino1"),
-        ["btn5"] = () => UnityEngine.Object.FindObjectOfType<GameManager>().switchPlayer("Dino2"),
-        ["btnBrach"] = () => UnityEngine.Object.FindObjectOfType<GameManager>().switchPlayer("Dino3"),
-        ["btnTric"] = () => UnityEngine.Object.FindObjectOfType<GameManager>().switchPlayer("Dino4"),
-        ["btnAnky"] = () => UnityEngine.Object.FindObjectOfType<GameManager>().switchPlayer("Dino5"),
+        ["Pause"] = () => manager.PauseGame(),
+        ["play"] = () => manager.PauseGame(),
+        ["btnRex"] = () => manager.switchPlayer("Dino1"),
+        ["btn5"] = () => manager.switchPlayer("Dino2"),
+        ["btnBrach"] = () => manager.switchPlayer("Dino3"),
+        ["btnTric"] = () => manager.switchPlayer("Dino4"),
+        ["btnAnky"] = () => manager.switchPlayer("Dino5"),
     };
 
     /// <summary>Registers the scenes and the layers, empties the engine and loads the title scene.</summary>
@@ -113,8 +115,8 @@ public static class Scenes
     {
         List<string> parts = new List<string>();
         foreach (string name in new[] { "Log", "Clock", "Score" })
-            if (GameObject.Find(name) != null)
-                parts.Add(name + " \"" + GameObject.Find(name).GetComponent<Text>().text + "\"");
+            if (GameObject.Find(name) is GameObject shown)
+                parts.Add(name + " \"" + shown.GetComponent<Text>().text + "\"");
         GameObject selected = GameObject.FindGameObjectsWithTag("DinoBtnSel").FirstOrDefault(o => o.GetComponent<Image>().color.a > 0);
         if (selected != null)
             parts.Add("selected " + selected.name);
