@@ -150,8 +150,9 @@ public abstract class dino_cs : MonoBehaviour
                 anim.SetBool("attack", false);
             }
             // Taps landing on UI, such as the species buttons or pause, must not also move the
-            // player.
-            if (gameManager.Clicked() && !UnityEngine.EventSystems.EventSystem.current.IsPointerOverGameObject())
+            // player; on a touch device the pointer is the finger, not the mouse (-1).
+            int tempPointerId = Input.touchCount > 0 ? Input.GetTouch(0).fingerId : -1;
+            if (gameManager.Clicked() && !UnityEngine.EventSystems.EventSystem.current.IsPointerOverGameObject(tempPointerId))
             {
                 Vector2 tempPosition = gameManager.GetCurrentPosition();
                 Ray tempRay = Camera.main.ScreenPointToRay(tempPosition);

@@ -11,12 +11,22 @@ namespace UnityEngine
         public static float deltaTime;
     }
 
+    public struct Touch
+    {
+        public int fingerId;
+    }
+
     public static class Input
     {
         public static Vector2 mousePosition;
         internal static bool fire1Up;
+        internal static Touch[] touches = new Touch[0];
+
+        public static int touchCount => touches.Length;
 
         public static bool GetButtonUp(string buttonName) => buttonName == "Fire1" && fire1Up;
+
+        public static Touch GetTouch(int index) => touches[index];
     }
 
     public static class Screen
@@ -146,8 +156,9 @@ namespace UnityEngine.EventSystems
     public class EventSystem
     {
         public static EventSystem current = new EventSystem();
-        internal static bool pointerOverUI;
+        /// <summary>The pointer over the UI: -1 for the mouse, a finger's id for a touch, null for none.</summary>
+        internal static int? pointerOverUI;
 
-        public bool IsPointerOverGameObject() => pointerOverUI;
+        public bool IsPointerOverGameObject(int pointerId = -1) => pointerOverUI == pointerId;
     }
 }

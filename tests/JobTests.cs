@@ -293,6 +293,12 @@ public class JobTests
         Engine.click(new Vector2(960, 700), false);
         Engine.run(1);
         Assert.Equal(5f, flyer.position.y);
+
+        // On a phone a tap is a finger, not the mouse; on a button it moves nothing either.
+        start(true, 200, RuntimePlatform.Android);
+        Engine.click(new Vector2(960, 700), true);
+        Engine.run(1);
+        Assert.Equal("(0.0, 0.0, 0.0)", player.transform.position.ToString());
     }
 
     [Fact]
