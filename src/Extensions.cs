@@ -6,13 +6,13 @@ public static class Extensions
     /// <summary>
     /// Changes only the alpha channel; a null image is ignored.
     /// </summary>
-    public static void setTransparency(this Image p_image, float p_transparency)
+    public static void setTransparency(this Image image, float transparency)
     {
-        if (p_image != null)
+        if (image != null)
         {
-            Color __alpha = p_image.color;
-            __alpha.a = p_transparency;
-            p_image.color = __alpha;
+            Color color = image.color;
+            color.a = transparency;
+            image.color = color;
         }
     }
 }
