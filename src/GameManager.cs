@@ -114,17 +114,15 @@ public class GameManager : MonoBehaviour {
     {
         try
         {
-            string HtmlText = GetHtmlFromUri(hostedURL);
+            string htmlText = GetHtmlFromUri(hostedURL);
 
-            if (HtmlText == string.Empty)
+            if (htmlText == string.Empty)
                 return false;
-                {
-                    return true;
-                }
+            return true;
         }
         catch (IOException)
         {
-                            return false;
+            return false;
         }
     }
 

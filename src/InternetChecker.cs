@@ -32,13 +32,11 @@ public class InternetChecker : MonoBehaviour
     {
         try
         {
-            string HtmlText = GetHtmlFromUri(hostedURL);
+            string htmlText = GetHtmlFromUri(hostedURL);
 
-            if (HtmlText == string.Empty)
+            if (htmlText == string.Empty)
                 return false;
-            {
-                return true;
-            }
+            return true;
         }
         catch (IOException)
         {
