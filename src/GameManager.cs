@@ -258,9 +258,7 @@ public class GameManager : MonoBehaviour {
     /// </summary>
     public void setPlayer(string playerTag, string type)
     {
-        bool temp = true;
-        GameObject tempPlayer = null;
-        tempPlayer = GameObject.FindGameObjectWithTag(playerTag);
+        GameObject tempPlayer = GameObject.FindGameObjectWithTag(playerTag);
         if (tempPlayer != null)
         {
             playerObj = tempPlayer;
