@@ -302,9 +302,9 @@ public class GameManager : MonoBehaviour {
         // Each selection image must be named "btn" plus the species type, such as "btnDino1Sel".
         string buttonSelName = "btn" + currentPlayerType + "Sel";
         Debug.Log("Show button : " + buttonSelName);
-        GameObject obj2 = GameObject.Find(buttonSelName);
-        Image img2 = obj2.GetComponent<Image>();
-        img2.setTransparency(100f);
+        GameObject buttonSel = GameObject.Find(buttonSelName);
+        Image imgSel = buttonSel.GetComponent<Image>();
+        imgSel.setTransparency(100f);
     }
 
     /// <summary>
