@@ -9,7 +9,7 @@ public class LoadingController : MonoBehaviour {
     [SerializeField] private AdManager adManager;
     private Main main;
     private float startTime;
-    private bool act;
+    private bool hidden;
     public Transform imgLoading;
 
     // Use this for initialization
@@ -18,23 +18,23 @@ public class LoadingController : MonoBehaviour {
         main = GameObject.Find("Canvas").GetComponent<Main>();
         startTime = Time.time;
         setLoading();
-        act = false;
+        hidden = false;
 	}
 
     // Update is called once per frame
     void Update () {
-        if (!act)
+        if (!hidden)
         {
             if (adManager.isInterstitialLoaded())
             {
                 gameObject.SetActive(false);
-                act = true;
+                hidden = true;
             }
             // Measured in milliseconds, so 5000 is five seconds from Start.
-            if (!act && (Time.time - startTime) * 1000 > 5000f)
+            if (!hidden && (Time.time - startTime) * 1000 > 5000f)
             {
                 gameObject.SetActive(false);
-                act =true;
+                hidden =true;
             }
         }
 	}
