@@ -244,8 +244,8 @@ public abstract class dino_cs : MonoBehaviour
         {
             tempDestination.y = oldDestination.y;
         }
-        Vector3 tempDist = tempDestination - transform.position;
-        characterTargetRotation = Quaternion.LookRotation(tempDist, transform.up);
+        Vector3 tempDirection = tempDestination - transform.position;
+        characterTargetRotation = Quaternion.LookRotation(tempDirection, transform.up);
     }
 
     /// <summary>
