@@ -11,11 +11,11 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// One test a job of shared/JOBS.md, through the example's scenes and the stand-in's frames. The
-/// connectivity check goes through a proxy on loopback that answers with the status set here, or,
-/// at 0, closes without an answer.
+/// The game's tests, through the example's scenes and the stand-in's frames. The connectivity
+/// check goes through a proxy on loopback that answers with the status set here, or, at 0, closes
+/// without an answer.
 /// </summary>
-public class JobTests
+public class GameTests
 {
     const float step = 1f / 30;
     static int status = 200;
